@@ -1,0 +1,29 @@
+using Devart.DbForge.Core.Trial;
+using Devart.DbForge.Trial;
+using Devart.Shell;
+
+namespace Activation
+{
+
+  /// <summary>
+  /// Activates and deactivates the product.
+  /// </summary>
+  internal class TrialActivation : IActivationCommands
+  {
+
+    /// <summary>
+    /// Each call creates a fresh command object for the given product, so no command state is kept
+    /// between calls.
+    /// </summary>
+    public void Activate(IProductInfo c)
+    {
+      new ActivateCommand().Execute(c);
+    }
+
+    public void Deactivate(IProductInfo c)
+    {
+      new DeactivateCommand().Execute(c);
+    }
+  }
+
+}
