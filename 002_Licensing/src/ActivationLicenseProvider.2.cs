@@ -1,5 +1,5 @@
+using App.Licensing;
 using cd;
-using DevExpress.XtraEditors;
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
@@ -71,10 +71,6 @@ namespace Licensing
         return "";
       }
       return "";
-    }
-
-    internal static void ShowMessage(string message)
-    {
     }
 
     internal static void LogMessage(string message)
@@ -165,7 +161,7 @@ namespace Licensing
         // earlier text to derive it from.
         if (segment1)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbp()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetBoardId()));
           // Cached groups are read back as four characters each. The format from
           // StringTable.auo(1578) has to turn each byte into exactly two characters for that
           // layout to hold.
@@ -181,7 +177,7 @@ namespace Licensing
           // Enabled groups read bytes 3 and 11, and disabled groups read up to index 15. The
           // result of aum must have at least 16 bytes, or an IndexOutOfRangeException leaves this
           // method uncaught.
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbh()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetProcessorId()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 += str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -200,7 +196,7 @@ namespace Licensing
         }
         if (segment3)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbj()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetDiskSerial()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 = str1 + str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -216,7 +212,7 @@ namespace Licensing
         }
         if (segment4)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbi()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetBiosSerial()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 = str1 + str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -252,7 +248,7 @@ namespace Licensing
         // The last group has no trailing separator, unlike the five before it.
         if (segment6)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbq()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetProductUuid()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 = str1 + str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -303,7 +299,7 @@ namespace Licensing
         string str1 = "";
         if (segment1)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbp()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetBoardId()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 = str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -313,7 +309,7 @@ namespace Licensing
           str1 = StringTable.auo(1586);
         if (segment2)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbh()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetProcessorId()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 += str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -329,7 +325,7 @@ namespace Licensing
         }
         if (segment3)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbj()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetDiskSerial()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 = str1 + str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -345,7 +341,7 @@ namespace Licensing
         }
         if (segment4)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbi()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetBiosSerial()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 = str1 + str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -377,7 +373,7 @@ namespace Licensing
         }
         if (segment6)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbq()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetProductUuid()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 += str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -482,11 +478,11 @@ namespace Licensing
       lock (ActivationLicenseProvider.SyncRoot())
       {
         if (useCache && ActivationLicenseProvider.cachedKeyThird != null && ActivationLicenseProvider.cachedKeyThird.Length >= 29)
-          ActivationLicenseProvider.FormatCachedKey(ActivationLicenseProvider.cachedKeyThird, segment2, segment3, segment4, segment5, segment1, segment6);
+          return ActivationLicenseProvider.FormatCachedKey(ActivationLicenseProvider.cachedKeyThird, segment2, segment3, segment4, segment5, segment1, segment6);
         string str1 = "";
         if (segment1)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbp()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetBoardId()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 = str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -496,7 +492,7 @@ namespace Licensing
           str1 = StringTable.auo(1586);
         if (segment2)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbh()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetProcessorId()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 += str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -512,7 +508,7 @@ namespace Licensing
         }
         if (segment3)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbl()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetMacAddress()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 = str1 + str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -528,7 +524,7 @@ namespace Licensing
         }
         if (segment4)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbi()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetBiosSerial()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 = str1 + str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));
@@ -560,7 +556,7 @@ namespace Licensing
         }
         if (segment6)
         {
-          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(ActivationLicenseProvider.bbq()));
+          byte[] bytes = StringTable.aum(Encoding.Unicode.GetBytes(KeyLicenseProvider.GetProductUuid()));
           string str2 = bytes[3].ToString(StringTable.auo(1578));
           str1 += str2;
           string str3 = bytes[11].ToString(StringTable.auo(1578));

@@ -7,6 +7,8 @@ using System.Management;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
+using App.Licensing;
+using cd;
 
 namespace Licensing
 {
@@ -625,14 +627,14 @@ namespace Licensing
                 return serializedBuffer;
             }
             /// <summary>
-            /// Adds a "." before every key but the first; since the tags start with a dot,
-            /// TrialDays 30 then GraceDays 5 gives ".C.30..D.5".
+            /// Adds a "|" before every key but the first, the separator DecryptAndParse splits on;
+            /// TrialDays 30 then GraceDays 5 gives ".C|30|.D|5".
             /// </summary>
             internal void AppendKey(string str)
             {
                 if (serializedBuffer.Length > 0)
                 {
-                    serializedBuffer += ".";
+                    serializedBuffer += "|";
                 }
                 serializedBuffer += str;
             }
@@ -642,7 +644,7 @@ namespace Licensing
             /// </summary>
             internal void AppendValue(object obj)
             {
-                serializedBuffer += ".";
+                serializedBuffer += "|";
                 if (obj is int)
                 {
                     serializedBuffer += ((int)obj).ToString();
@@ -749,7 +751,7 @@ namespace Licensing
             internal string CustomNote = "";
             internal string Footer = ActivationLicenseProvider.LicenseConstants.ConfigKey26;
             internal Hashtable Aliases = new Hashtable();
-            internal static ActivationLicenseProvider.LicenseCipherKey DefaultCipherKey;
+            internal static KeyLicenseProvider.LicenseData DefaultCipherKey;
             public ConfigEntry()
             {
                 // ExpiryDate defaults to one day after construction, in local time.
@@ -776,7 +778,7 @@ namespace Licensing
                     br.Close();
                     // The public key is built from StringTable entry 334 with a 2048-bit size; any
                     // exception returns false.
-                    if (ActivationLicenseProvider.VerifySignature(ActivationLicenseProvider.CreatePublicKey(StringTable.GetString(334), 2048), md5_hash, signature))
+                    if (KeyLicenseProvider.VerifySignature(KeyLicenseProvider.CreateVerifier(StringTable.GetString(334), 2048), md5_hash, signature))
                     {
                         return true;
                     }

@@ -684,7 +684,7 @@ namespace Licensing
                     }
                     ActivationLicenseProvider.ShowMessage(text);
                 }
-                LicenseService.ProcessMonitor.JPksFEfbym();
+                LicenseService.ProcessMonitor.NotifyExit();
                 if (entry.ShowStatus)
                 {
                     try
@@ -772,17 +772,17 @@ namespace Licensing
                 {
                     if (LicenseService.ProcessMonitor.CdmsTgALBe().JvisCnwvr4)
                     {
-                        LicenseService.ProcessMonitor.CdmsTgALBe().wWQswZY1BT = ValidationResults.ValidationStatus.ApJpkBikVga2BOhodRgS;
+                        LicenseService.ProcessMonitor.CdmsTgALBe().wWQswZY1BT = LicenseStates.LicenseState.ApJpkBikVga2BOhodRgS;
                     }
                     else
                     {
                         if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.HDD)
                         {
-                            LicenseService.ProcessMonitor.CdmsTgALBe().fim7wHIyJW(ValidationResults.ValidationStatus.ApJpkBikVga2BOhodRgS);
+                            LicenseService.ProcessMonitor.CdmsTgALBe().fim7wHIyJW(LicenseStates.LicenseState.ApJpkBikVga2BOhodRgS);
                         }
                         if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.ExternalAssembly)
                         {
-                            LicenseService.ProcessMonitor.CdmsTgALBe().B757KO2h7L(ValidationResults.ValidationStatus.ApJpkBikVga2BOhodRgS);
+                            LicenseService.ProcessMonitor.CdmsTgALBe().B757KO2h7L(LicenseStates.LicenseState.ApJpkBikVga2BOhodRgS);
                         }
                     }
                     this.Stop();
@@ -919,11 +919,11 @@ namespace Licensing
 
             private int gracePeriod;
 
-            private IRemoteService channel;
+            private IActivationService channel;
 
             private ActivationLicenseProvider.ConfigEntry licenseData;
 
-            private ChannelFactory<IRemoteService> channelFactory;
+            private ChannelFactory<IActivationService> channelFactory;
 
             internal NetTcpBinding TcpBinding;
 

@@ -8,6 +8,8 @@ using System.Security.Cryptography;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
+using App.Licensing;
+using cd;
 
 namespace Licensing
 {
@@ -288,11 +290,11 @@ namespace Licensing
 						Array.Copy(array, 0, array2, 9, 8);
 						Array.Copy(sessionGuid.ToByteArray(), 0, array2, 17, 16);
 						Array.Copy(payload, 0, array2, 33, payload.Length);
-						byte[] array3 = channel.EIGwTGOrLkVIf0FnPhJw9iR(array2);
+						byte[] array3 = channel.Activate(array2);
 						if (array3 != null && array3.Length >= 8)
 						{
 							byte[] array4 = array3;
-							if (ActivationLicenseProvider.ConfigEntry.bhl(array4))
+							if (KeyLicenseProvider.LicenseVerifier.VerifyLicense(array4))
 							{
 								MemoryStream input = new MemoryStream(array4);
 								BinaryReader binaryReader = new BinaryReader(input);
@@ -471,12 +473,12 @@ namespace Licensing
 							string text = settings.Hostname;
 							ShowMessage(text);
 						}
-						LicenseService.ProcessMonitor.JPksFEfbym();
+						LicenseService.ProcessMonitor.NotifyExit();
 						if (settings.ShowStatus)
 						{
 							try
 							{
-								// Exit code 1 after the state is recorded and JPksFEfbym has run.
+								// Exit code 1 after the state is recorded and NotifyExit has run.
 								ActivationLicenseProvider.TerminateProcess(ActivationLicenseProvider.GetCurrentProcess(), 1);
 							}
 							catch
@@ -511,7 +513,7 @@ namespace Licensing
 			internal void OnRestartElapsed(object state)
 			{
 				RestartTimer.Dispose();
-				LicenseService.ProcessMonitor.JPksFEfbym();
+				LicenseService.ProcessMonitor.NotifyExit();
 				try
 				{
 					ActivationLicenseProvider.TerminateProcess(ActivationLicenseProvider.GetCurrentProcess(), 1);
@@ -628,7 +630,7 @@ namespace Licensing
 									}
 									ActivationLicenseProvider.ShowMessage(text);
 								}
-								LicenseService.ProcessMonitor.JPksFEfbym();
+								LicenseService.ProcessMonitor.NotifyExit();
 								if (settings.ShowStatus)
 								{
 									try
@@ -786,7 +788,7 @@ namespace Licensing
 									}
 									ActivationLicenseProvider.ShowMessage(text);
 								}
-								LicenseService.ProcessMonitor.JPksFEfbym();
+								LicenseService.ProcessMonitor.NotifyExit();
 								if (settings.ShowStatus)
 								{
 									try
@@ -927,7 +929,7 @@ namespace Licensing
 								}
 								ActivationLicenseProvider.ShowMessage(text);
 							}
-							LicenseService.ProcessMonitor.JPksFEfbym();
+							LicenseService.ProcessMonitor.NotifyExit();
 							if (settings.ShowStatus)
 							{
 								try

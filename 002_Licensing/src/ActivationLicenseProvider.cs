@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -9,6 +10,10 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Net;
 using System.Threading.Tasks;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using App.Licensing;
+using cd;
 
 namespace Licensing
 {
@@ -48,7 +53,7 @@ namespace Licensing
 			}
 			lastCheckTime = DateTime.Now;
 		}
-		private static bool BytesMatchAt(byte[] a, byte[] b, int ao, int bo, int l) {
+		internal static bool BytesMatchAt(byte[] a, byte[] b, int ao, int bo, int l) {
 			// Ranges past either array's end give false. A length of 0 gives true.
 			if (ao + l > a.Length || bo + l > b.Length) { return false; }
 			for (int c = 0; c < l; c++) {
@@ -207,7 +212,7 @@ namespace Licensing
 							ActiveSession.Current = new ActiveSession(cId, ehT, id, iI, cVA, iT, li2);
 							// iT is in seconds. For example, iT = 300 polls every 300,000 ms,
 							// which is five minutes.
-							ActiveSession.Current.PollTimer = new System.Threading.Timer(ActiveSession.Current.CheckHeartbeat, null, iT*1000, iT*1000);
+							ActiveSession.Current.timer = new System.Threading.Timer(ActiveSession.Current.CheckHeartbeat, null, iT*1000, iT*1000);
 							return true;
 						} else {
 							cee = LicenseStates.LicenseState.Invalid;
@@ -281,7 +286,7 @@ namespace Licensing
 				}
 				// Unlike the local path, this reply is not decrypted. IsValidResponse must accept
 				// it before it is parsed.
-				bool convResult = ConfigEntry.IsValidResponse(o);
+				bool convResult = KeyLicenseProvider.LicenseVerifier.VerifyLicense(o);
 				if (convResult) {
 					MemoryStream ms = new MemoryStream(o);
 					BinaryReader br2 = new BinaryReader(ms);
@@ -341,9 +346,9 @@ namespace Licensing
 				bool gotArbDel = false;
 				ByteCipher lo = null;
 				try {
-					hI = GetMachineKey(false);
+					hI = KeyLicenseProvider.BuildLicenseKey(false);
 					ReadRegistryStore(ref lo, null, hI);
-					ReadLicenseFiles(ref lo, Type.GetTypeFromHandle(TypeHandleResolver.ResolveTypeHandle(33554592)), hI);
+					ReadLicenseFiles(ref lo, Type.GetTypeFromHandle(at.TypeHandleResolver.e53w34m968awCm9P85taUZe(33554592)), hI);
 					ReadCommonAppDataLicense(ref lo, null, hI);
 					// Company must split into at least three backslash-separated parts. Fewer
 					// parts throw, the catch swallows it, and the values are rebuilt below.
@@ -375,7 +380,7 @@ namespace Licensing
 					if (lo == null) { lo = new ByteCipher(); }
 					lo.Company = cachedKeyFirst + StringTable.GetString(290) + cachedKeySecond + StringTable.GetString(290) + cachedKeyThird;
 					lo.Email = Convert.ToBase64String(Encoding.Unicode.GetBytes(storedSecret));
-					RegisterLicense(ref lo, Type.GetTypeFromHandle(TypeHandleResolver.ResolveTypeHandle(33554592)), false, hI);
+					RegisterLicense(ref lo, Type.GetTypeFromHandle(at.TypeHandleResolver.e53w34m968awCm9P85taUZe(33554592)), false, hI);
 				}
 				bool mtTaken = false;
 				try {
@@ -429,8 +434,8 @@ namespace Licensing
 				if (li.ProductName.Substring(5, 4) == loCHI.Substring(5,4)) { a = true; }
 				// For this key only, a known processor key or known key in fields 10 and 20 counts
 				// as a match. The two fallback keys below do not accept them.
-				if (li.IsExpiring && li.ProductName.Substring(10, 4) != loCHI.Substring(10,4) && !IsKnownProcessorKey(li.ProductName.Substring(10, 4))) { c0++; }
-				if (li.ProductName.Substring(10, 4) == loCHI.Substring(10, 4)) { b = true; } else if (IsKnownProcessorKey(li.ProductName.Substring(10, 4))) { b = true; }
+				if (li.IsExpiring && li.ProductName.Substring(10, 4) != loCHI.Substring(10,4) && !KeyLicenseProvider.IsKnownHash(li.ProductName.Substring(10, 4))) { c0++; }
+				if (li.ProductName.Substring(10, 4) == loCHI.Substring(10, 4)) { b = true; } else if (KeyLicenseProvider.IsKnownHash(li.ProductName.Substring(10, 4))) { b = true; }
 				if (li.AllowRun && li.ProductName.Substring(15, 4) != loCHI.Substring(15,4)) { c0++; }
 				if (li.ProductName.Substring(15, 4) == loCHI.Substring(15,4)) { c = true; }
 				if (li.EnableNag && li.ProductName.Substring(20, 4) != loCHI.Substring(20, 4) && !IsKnownKey(li.ProductName.Substring(20, 4))) { c0++; }
@@ -534,7 +539,7 @@ namespace Licensing
 				if (StringTable.GetAssemblyLocation(assemblyType.Assembly).ToString().Length > 0 &&
 						File.Exists(StringTable.GetAssemblyLocation(assemblyType.Assembly).ToString())) {
 					ByteCipher lo2 = new ByteCipher();
-					string keyV = ReadStoredValue(Path.GetDirectoryName(StringTable.GetAssemblyLocation(assemblyType.Assembly).ToString()), loNN);
+					string keyV = KeyLicenseProvider.TryReadAsciiFile(Path.GetDirectoryName(StringTable.GetAssemblyLocation(assemblyType.Assembly).ToString()), loNN);
 					if (keyV != null && keyV.Length > 0) {
 						lo2.DecryptAndParse(keyV, CipherKey, CipherIv);
 						if (lo == null) { lo = lo2; }
@@ -606,7 +611,7 @@ namespace Licensing
 					if (d != null && d.Length > 0) {
 						try {
 							ByteCipher lo2 = new ByteCipher();
-							string lV = ReadStoredValue(d[0], loNN);
+							string lV = KeyLicenseProvider.TryReadAsciiFile(d[0], loNN);
 							if (lV != null && lV.Length > 0) {
 								lo2.DecryptAndParse(lV, CipherKey, CipherIv);
 								if (lo == null) { lo = lo2; }
@@ -634,12 +639,235 @@ namespace Licensing
 				// Paths are joined without a separator, so appCADir and lp must supply their own.
 				if (File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + appCADir + lp) == true) {
 					ByteCipher lo2 = new ByteCipher();
-					lo2.DecryptAndParse(System.Text.Encoding.Unicode.GetString(ReadFileBytes(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + appCADir + lp)), CipherKey, CipherIv);
+					lo2.DecryptAndParse(System.Text.Encoding.Unicode.GetString(KeyLicenseProvider.ReadAllBytes(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + appCADir + lp)), CipherKey, CipherIv);
 					if (lo == null) { lo = lo2; }
 					if (lo2.FeatureMask > lo.FeatureMask) { lo = lo2; }
 				}
 			} catch {
 			}
 		}
+		/// <summary>
+		/// The licence check. A licence file beside the licensed type's assembly, named after the
+		/// type, must pass its signature, parse and match this machine, and a server named in it is
+		/// then asked. Without a file the trial runs on the stored trial record.
+		/// </summary>
+		public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions) {
+			return GetLicense(type, instance, allowExceptions, new ConfigEntry());
+		}
+		/// <summary>
+		/// settings holds the trial limits and the message flags used when no licence file decides
+		/// them.
+		/// </summary>
+		internal License GetLicense(Type type, object instance, bool allowExceptions, ConfigEntry settings) {
+			RefreshLicenseState(false);
+			LicenseService.ProcessMonitor monitor = LicenseService.ProcessMonitor.CdmsTgALBe();
+			monitor.o547WM8dZv(LicenseStates.LicenseState.Valid);
+			LicenseStates.LicenseState state = LicenseStates.LicenseState.Valid;
+			string message = settings.Platform;
+			string file = Path.Combine(Path.GetDirectoryName(StringTable.GetAssemblyLocation(type.Assembly)), type.FullName + ".lic");
+			if (File.Exists(file)) {
+				byte[] data = KeyLicenseProvider.ReadAllBytes(file);
+				ConfigEntry li = new ConfigEntry();
+				bool a = false, b = false, c = false, d = false, e = false, f = false;
+				if (!settings.TryVerifySignature(data) || !li.ParseFromBytes(data) || !CheckLicenseWindow(li.MaxDevices, li, ref a, ref b, ref c, ref d, ref e, ref f)) {
+					state = LicenseStates.LicenseState.Invalid;
+					HandleInvalidLicense(settings);
+				} else if (li.PrimaryContact.Length > 0) {
+					TryValidateLicense(CipherKey, CipherIv, data, li, li, ref state, false);
+				} else if (li.SecondaryContact.Length > 0) {
+					string serverInstance;
+					TryValidateRemote(CipherKey, CipherIv, li, li, ref state, false, false, out serverInstance, SecurityMode.None, null);
+				}
+				if (state == LicenseStates.LicenseState.Revoked) { message = li.LockedText; }
+				monitor.o547WM8dZv(state);
+			} else {
+				StartTrial(type, settings);
+				state = monitor.Bc678QEiAx();
+				message = LicenseConstants.ConfigKey02;
+			}
+			if (state != LicenseStates.LicenseState.Valid) {
+				if (allowExceptions) { throw new LicenseException(type, instance, message); }
+				return null;
+			}
+			return new ProviderLicense(type.FullName);
+		}
+		/// <summary>
+		/// Reads the trial record and starts the four trial limits on it. The date, day and run
+		/// limits check once now; the run-time limit fires once after settings.MaxUsers2 minutes.
+		/// </summary>
+		private static void StartTrial(Type type, ConfigEntry settings) {
+			ByteCipher lo = null;
+			ReadRegistryState(ref lo, null, false);
+			ReadFileStores(ref lo, null, false);
+			if (lo == null) { lo = new ByteCipher(); }
+			// The limits share one tally, so an anonymous trial ends once all four are reached.
+			UsageCounter counter = new UsageCounter();
+			counter.RequiredCount = 4;
+			if (DateExpiryChecker.DateInstance != null) { DateExpiryChecker.DateInstance.Release(); }
+			if (DayCountChecker.DayInstance != null) { DayCountChecker.DayInstance.Release(); }
+			if (RunCountChecker.RunInstance != null) { RunCountChecker.RunInstance.Release(); }
+			if (ExpiryCheckTimer.ExpiryInstance != null) { ExpiryCheckTimer.ExpiryInstance.Release(); }
+			DateExpiryChecker date = DateExpiryChecker.DateInstance = new DateExpiryChecker(settings, lo, type, new byte[0], new byte[0]);
+			date.Counter = counter;
+			date.Timer = new System.Threading.Timer(date.CheckDateExpiry, null, 60000, 60000);
+			DayCountChecker days = DayCountChecker.DayInstance = new DayCountChecker(settings, lo, type, new byte[0], new byte[0]);
+			days.Counter = counter;
+			days.Timer = new System.Threading.Timer(days.CheckDayCount, null, 60000, 60000);
+			RunCountChecker runs = RunCountChecker.RunInstance = new RunCountChecker(settings, lo, type, new byte[0], new byte[0]);
+			runs.Counter = counter;
+			runs.Timer = new System.Threading.Timer(runs.CheckRunCount);
+			ExpiryCheckTimer runTime = ExpiryCheckTimer.ExpiryInstance = new ExpiryCheckTimer(settings, type.Assembly);
+			runTime.Counter = counter;
+			runTime.Timer = new System.Threading.Timer(runTime.OnTimerElapsed, null, settings.MaxUsers2 * 60000, System.Threading.Timeout.Infinite);
+			date.CheckDateExpiry(null);
+			days.CheckDayCount(null);
+			runs.CheckRunCount(null);
+			lock (syncRoot) {
+				if (clockTimer == null) {
+					lastCheckTime = DateTime.Now;
+					clockTimer = new System.Timers.Timer(10000);
+					clockTimer.Elapsed += CheckClockRollback;
+					clockTimer.Start();
+				}
+			}
+		}
+		/// <summary>
+		/// Writes the record to the stores that the readers read. A name is the store that
+		/// RefreshLicenseState reads, the one beside the type's assembly included; null is the trial
+		/// record's store, with the secondary store too when isProExt is set.
+		/// </summary>
+		internal static void RegisterLicense(ref ByteCipher lo, Type assemblyType, bool isProExt, string productName) {
+			StoreRecord(lo.Serialize(CipherKey, CipherIv), assemblyType, isProExt, productName);
+		}
+		internal static void StoreRecord(string record, Type assemblyType, bool isProExt, string productName) {
+			List<string> stores = new List<string>();
+			if (productName != null) {
+				stores.Add(productName);
+			} else {
+				stores.Add(DefaultFolder);
+				if (isProExt) { stores.Add(SecondaryStoreName); }
+			}
+			foreach (string lp in stores) {
+				try {
+					using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(LicenseConstants.ConfigKey01 + lp + StringTable.GetString(290))) {
+						key.SetValue(StringTable.GetString(296), record);
+					}
+				} catch { }
+				try {
+					KeyLicenseProvider.WriteAllBytes(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + LicenseConstants.ConfigKey04 + lp, Encoding.Unicode.GetBytes(record));
+				} catch { }
+			}
+			if (productName != null && assemblyType != null) {
+				KeyLicenseProvider.TryWriteAsciiFile(Path.GetDirectoryName(StringTable.GetAssemblyLocation(assemblyType.Assembly)), productName, record);
+			}
+		}
+		internal static void ShowMessage(string message) {
+			MessageBox.Show(message);
+		}
+		/// <summary>
+		/// This build carries no marker, so a stored key record is never set aside for it.
+		/// </summary>
+		internal static int GetBuildMarker() {
+			return 0;
+		}
+		internal static object SyncRoot() {
+			return keyLock;
+		}
+		private class ProviderLicense : License {
+			private readonly string key;
+			internal ProviderLicense(string key) {
+				this.key = key;
+			}
+			public override string LicenseKey {
+				get { return key; }
+			}
+			public override void Dispose() {
+			}
+		}
+		internal delegate void aM1jwh4YUpYiVZGlMV(object sender, ActivateCompletedEventArgs e);
+		/// <summary>
+		/// IP_ADAPTER_INFO, as GetAdaptersInfo fills it.
+		/// </summary>
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+		internal struct AdapterInfoBuffer {
+			internal IntPtr Next;
+			internal int ComboIndex;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+			internal string AdapterName;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 132)]
+			internal string Description;
+			internal uint AddressLength;
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+			internal byte[] Address;
+			internal int Index;
+			internal uint Type;
+			internal uint DhcpEnabled;
+			internal IntPtr CurrentIpAddress;
+			internal AddressString IpAddressList;
+			internal AddressString GatewayList;
+			internal AddressString DhcpServer;
+			internal bool HaveWins;
+			internal AddressString PrimaryWinsServer;
+			internal AddressString SecondaryWinsServer;
+			internal long LeaseObtained;
+			internal long LeaseExpires;
+		}
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+		internal struct AddressString {
+			internal IntPtr Next;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 16)]
+			internal string IpAddress;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 16)]
+			internal string IpMask;
+			internal uint Context;
+		}
+		[DllImport("iphlpapi.dll")]
+		internal static extern int GetAdaptersInfo(IntPtr adapterInfo, ref long size);
+		[DllImport("kernel32.dll", CharSet = CharSet.Auto)]
+		internal static extern int GetModuleFileName(IntPtr module, StringBuilder fileName, int size);
+		[DllImport("kernel32.dll")]
+		internal static extern bool TerminateProcess(IntPtr process, uint exitCode);
+		[DllImport("kernel32.dll")]
+		internal static extern IntPtr GetCurrentProcess();
+		[DllImport("user32.dll")]
+		internal static extern bool EnableWindow(IntPtr window, bool enable);
+		// Placeholder key (32 bytes) and initialization vector (16 bytes) of the record cipher.
+		internal static readonly byte[] CipherKey = new byte[32];
+		internal static readonly byte[] CipherIv = new byte[16];
+		internal static string DefaultFolder = "Trial";
+		internal static string SecondaryStoreName = "TrialExt";
+		internal static bool UsesTimer = true;
+		internal static int TimerDueTime = 30000;
+		internal static readonly object awh = new object();
+		internal static bool eventUnsubscribed;
+		private static readonly object syncRoot = new object();
+		private static readonly object keyLock = new object();
+		private static System.Timers.Timer clockTimer;
+		private static DateTime lastCheckTime;
+		private static bool checkStarted;
+		private static bool monitorStarted;
+		private static bool exitHookRegistered;
+		private static bool driveScanDone;
+		private static List<DriveInfo> fixedDrives = new List<DriveInfo>();
+		private static string cachedLocation;
+		private static string cachedKeyFirst;
+		private static string cachedKeySecond;
+		private static string cachedKeyThird;
+		private static string storedSecret = "";
+		private static string overrideSecret = "";
+		private static string defaultSecret = "";
+		private static bool adapterKeyResolved;
+		private static string cachedAdapterKey = "";
+		private static bool productIdResolved;
+		private static string cachedProductId = "";
+		private static bool deviceNameResolved;
+		private static string cachedDeviceName = "";
+		private static Hashtable knownKeys = new Hashtable();
+		// xorshift state; the seeds must not all be zero.
+		private uint xorWord0 = 123456789;
+		private uint xorWord1 = 362436069;
+		private uint xorWord2 = 521288629;
+		private uint xorWord3 = 88675123;
+		private uint xorOutput;
 	}
 }

@@ -17,6 +17,12 @@ namespace StartPage
     /// </summary>
     private readonly MiniToolStartPageModel ll;
 
+    public StartPageToolWindow()
+    {
+      ll = new MiniToolStartPageModel(lm(), ln());
+      Controls.Add(ll.CreateView());
+    }
+
     protected override void Dispose(bool c)
     {
       if (c)

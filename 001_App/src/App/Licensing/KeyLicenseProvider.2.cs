@@ -1,10 +1,12 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Management;
 using System.Net.NetworkInformation;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -81,7 +83,7 @@ namespace App.Licensing
                 {
                     try
                     {
-                        encodedMachineId = bfi();
+                        encodedMachineId = GetAdapterMacAddress();
                     }
                     catch
                     {
@@ -217,7 +219,7 @@ namespace App.Licensing
             return n;
         }
 
-        private static string GetProcessorId()
+        internal static string GetProcessorId()
         {
             if (!processorIdLoaded)
             {
@@ -282,7 +284,7 @@ namespace App.Licensing
             return processorId;
         }
 
-        private static string GetBiosSerial()
+        internal static string GetBiosSerial()
         {
             if (!biosSerialLoaded)
             {
@@ -304,13 +306,13 @@ namespace App.Licensing
             return biosSerial;
         }
 
-        private static string GetDiskSerial()
+        internal static string GetDiskSerial()
         {
             if (!diskSerialLoaded)
             {
                 try
                 {
-                    string defaultMACAddress2 = bfn();
+                    string defaultMACAddress2 = GetAdapterMacAddress();
 
                     if (defaultMACAddress2.Length == 0)
                     {
@@ -355,7 +357,7 @@ namespace App.Licensing
             return false;
         }
 
-        private static string GetMacAddress()
+        internal static string GetMacAddress()
         {
             if (!macAddressLoaded)
             {
@@ -518,7 +520,7 @@ namespace App.Licensing
             return instances;
         }
 
-        private static string GetBoardId()
+        internal static string GetBoardId()
         {
             if (!boardIdLoaded)
             {
@@ -537,7 +539,7 @@ namespace App.Licensing
             return boardId;
         }
 
-        private static string GetProductUuid()
+        internal static string GetProductUuid()
         {
             if (!productUuidLoaded)
             {
@@ -560,5 +562,50 @@ namespace App.Licensing
             GENERIC_WRITE = 0x40000000,
             OPEN_EXISTING = 3,
             CREATE_ALWAYS = 2;
+
+        [DllImport("kernel32.dll", CharSet = CharSet.Auto)]
+        private static extern uint CreateFile(string fileName, uint access, uint share, IntPtr security, uint creation, uint flags, IntPtr template);
+
+        [DllImport("kernel32.dll")]
+        private static extern bool ReadFile(uint file, byte[] buffer, uint count, ref uint read, IntPtr overlapped);
+
+        [DllImport("kernel32.dll")]
+        private static extern bool WriteFile(uint file, byte[] buffer, uint count, ref uint written, IntPtr overlapped);
+
+        [DllImport("kernel32.dll")]
+        private static extern uint GetFileSize(uint file, IntPtr high);
+
+        [DllImport("kernel32.dll")]
+        private static extern bool CloseHandle(uint handle);
+
+        internal static readonly object SyncRoot = new object();
+        internal static string KeyPrefix = "";
+        internal static string LicenseKey;
+        private static string encodedMachineId;
+        private static string cachedMachineId;
+        private static string cachedAssemblyPath;
+        private static string cachedKeyFirst;
+        private static string cachedKeySecond;
+        private static string cachedKeyThird;
+        private static Hashtable knownHashes = new Hashtable();
+        private static Hashtable hardwareIds = new Hashtable();
+        private static bool processorIdLoaded;
+        private static string processorId = "";
+        private static bool biosSerialLoaded;
+        private static string biosSerial = "";
+        private static bool diskSerialLoaded;
+        private static string diskSerial = "";
+        private static bool macAddressLoaded;
+        private static string macAddress = "";
+        private static bool boardIdLoaded;
+        private static string boardId = "";
+        private static bool productUuidLoaded;
+        private static string productUuid = "";
+        private static bool diskSerialLoaded2;
+        private static string cachedDiskSerial = "";
+        private static bool macIdLoaded;
+        private static string cachedMacId = "";
+        private static bool boardSerialLoaded;
+        private static string cachedBoardSerial = "";
     }
 }

@@ -9,7 +9,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using bx;
-using Diagnostics;
+using Licensing;
 
 namespace App.Licensing
 {
@@ -275,25 +275,25 @@ namespace App.Licensing
 			{
 				// Start with room for one structure. Only the first adapter in the returned buffer
 				// is read.
-				long num = (long)Marshal.SizeOf(typeof(AdapterInfoBuffer));
+				long num = (long)Marshal.SizeOf(typeof(ActivationLicenseProvider.AdapterInfoBuffer));
 				IntPtr intPtr = Marshal.AllocHGlobal(new IntPtr(num));
 				// Win32 GetAdaptersInfo returns 111 (ERROR_BUFFER_OVERFLOW) when the buffer is too
 				// small and updates num to the required size. The buffer is then grown and the
 				// call retried once.
-				int num2 = KeyLicenseProvider.GetAdaptersInfo(intPtr, ref num);
+				int num2 = ActivationLicenseProvider.GetAdaptersInfo(intPtr, ref num);
 				if (num2 == 111)
 				{
 					intPtr = Marshal.ReAllocHGlobal(intPtr, new IntPtr(num));
-					num2 = KeyLicenseProvider.GetAdaptersInfo(intPtr, ref num);
+					num2 = ActivationLicenseProvider.GetAdaptersInfo(intPtr, ref num);
 				}
 				if (num2 == 0)
 				{
-					AdapterInfoBuffer adapterInfo = (AdapterInfoBuffer)Marshal.PtrToStructure(intPtr, typeof(AdapterInfoBuffer));
-					// Only the first KBRhNSf8eS bytes of FMEhBXaBrA are formatted and
+					ActivationLicenseProvider.AdapterInfoBuffer adapterInfo = (ActivationLicenseProvider.AdapterInfoBuffer)Marshal.PtrToStructure(intPtr, typeof(ActivationLicenseProvider.AdapterInfoBuffer));
+					// Only the first AddressLength bytes of Address are formatted and
 					// concatenated, in order.
-					for (int i = 0; i < adapterInfo.KBRhNSf8eS; i++)
+					for (int i = 0; i < adapterInfo.AddressLength; i++)
 					{
-						text += adapterInfo.FMEhBXaBrA[i].ToString(CryptoHelper.ayf(1578));
+						text += adapterInfo.Address[i].ToString(CryptoHelper.ayf(1578));
 					}
 					Marshal.FreeHGlobal(intPtr);
 				}
@@ -352,7 +352,7 @@ namespace App.Licensing
 			/// </summary>
 			static LicenseFieldNames()
 			{
-				DiagnosticHooks.Initialize();
+				dd.RuntimeGuard.SLV0fFIsptsZtjvFft17();
 				KeyLicenseProvider.LicenseFieldNames.ComputerNameKey = CryptoHelper.ayf(3004);
 				KeyLicenseProvider.LicenseFieldNames.OsVersionKey = CryptoHelper.ayf(3050);
 				KeyLicenseProvider.LicenseFieldNames.ProcessorIdKey = CryptoHelper.ayf(3066);
@@ -397,7 +397,7 @@ namespace App.Licensing
 
 			public LicenseFieldNames()
 			{
-				DiagnosticHooks.Initialize();
+				dd.RuntimeGuard.SLV0fFIsptsZtjvFft17();
 			}
 
 			internal static string ComputerNameKey;
@@ -488,7 +488,7 @@ namespace App.Licensing
 			/// </summary>
 			public LicenseData2()
 			{
-				DiagnosticHooks.Initialize();
+				dd.RuntimeGuard.SLV0fFIsptsZtjvFft17();
 				this.IssuedAt = DateTime.Now;
 				this.LastCheckAt = DateTime.Now;
 				this.ExpiresAt = new DateTime(1700, 1, 1);
@@ -765,7 +765,7 @@ namespace App.Licensing
 			/// </summary>
 			public LicenseVerifier()
 			{
-				DiagnosticHooks.Initialize();
+				dd.RuntimeGuard.SLV0fFIsptsZtjvFft17();
 				this.Identifier = "";
 				this.Entries = new ArrayList();
 				this.AllowOffline = true;

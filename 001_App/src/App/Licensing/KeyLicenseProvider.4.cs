@@ -12,6 +12,7 @@ using System.Web.Services;
 using System.Web.Services.Description;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
+using Licensing;
 
 namespace App.Licensing
 {
@@ -46,19 +47,19 @@ namespace App.Licensing
 					bool found = false;
 
 					for (int i = 0; i < parts.Length / 2; i++) {
-						if (KeyIndexCache.blq == null) {
+						if (LicenseCache.bhz == null) {
 							Dictionary<string, int> keyIndex = new Dictionary<string, int>(KeyIds.Length);
 
 							for (int k = 0; k < KeyIds.Length; k++) {
 								keyIndex.Add(CryptoHelper.ayf(KeyIds[k]), k);
 							}
 
-							KeyIndexCache.blq = keyIndex;
+							LicenseCache.bhz = keyIndex;
 						}
 
 						int index;
 
-						if (!KeyIndexCache.blq.TryGetValue(parts[i * 2], out index)) {
+						if (!LicenseCache.bhz.TryGetValue(parts[i * 2], out index)) {
 							continue;
 						}
 
@@ -112,7 +113,7 @@ namespace App.Licensing
 							CanShare = (ParseBool(parts[i * 2 + 1]));
 							continue;
 						case 13:
-							bit = (ParseBool(parts[i * 2 + 1]));
+							AllowOverride = (ParseBool(parts[i * 2 + 1]));
 							found = true;
 							continue;
 						case 14:
@@ -524,9 +525,9 @@ namespace App.Licensing
 			static internal void OnExpiryTimer(object state)
 			{
 				lock (syncRoot) {
-					if (!checkDone && bba) {
+					if (!checkDone && ActivationLicenseProvider.eventUnsubscribed) {
 						checkDone = true;
-						bdd(true);
+						ActivationLicenseProvider.RefreshLicenseState(true);
 						DisposeTimer();
 					}
 				}
@@ -561,12 +562,12 @@ namespace App.Licensing
 					string message = license.MessageText;
 
 					if (license.NotifyOnFailure) {
-						if (bbd) {
-							RestartTimerHandler.RestartTimer = new Timer(new TimerCallback(new RestartTimerHandler().OnRestartTimer), null, bbe, 30000);
+						if (ActivationLicenseProvider.UsesTimer) {
+							RestartTimerHandler.RestartTimer = new Timer(new TimerCallback(new RestartTimerHandler().OnRestartTimer), null, ActivationLicenseProvider.TimerDueTime, 30000);
 						}
 
 						try {
-							bdu(Process.GetCurrentProcess().MainWindowHandle, false);
+							ActivationLicenseProvider.EnableWindow(Process.GetCurrentProcess().MainWindowHandle, false);
 						} catch {
 						}
 					}
@@ -574,11 +575,11 @@ namespace App.Licensing
 					ShowMessage(message);
 				}
 
-				HostRuntime.LicenseRuntimeHost.vMUCc5ussc();
+				LicenseService.ProcessMonitor.NotifyExit();
 
 				if (license.NotifyOnFailure) {
 					try {
-						bdx(bdy(), 1);
+						ActivationLicenseProvider.TerminateProcess(ActivationLicenseProvider.GetCurrentProcess(), 1);
 					} catch {
 					}
 				}
@@ -630,7 +631,7 @@ namespace App.Licensing
 						byte[] decrypted = new byte[0];
 						SymmetricAlgorithm algorithm = CryptoHelper.ayc();
 						algorithm.Mode = CipherMode.CBC;
-						ICryptoTransform decryptor = algorithm.CreateDecryptor(bal, bam);
+						ICryptoTransform decryptor = algorithm.CreateDecryptor(ActivationLicenseProvider.CipherKey, ActivationLicenseProvider.CipherIv);
 						MemoryStream output = new MemoryStream();
 						CryptoStream cryptoStream = new CryptoStream(output, decryptor, CryptoStreamMode.Write);
 						cryptoStream.Write(response, 0, response.Length);
@@ -639,7 +640,7 @@ namespace App.Licensing
 						output.Close();
 						cryptoStream.Close();
 
-						if (decrypted != null && decrypted.Length == 8 && bcw(decrypted, nonce, 0, 0, 8)) {
+						if (decrypted != null && decrypted.Length == 8 && ActivationLicenseProvider.BytesMatchAt(decrypted, nonce, 0, 0, 8)) {
 							lastVerified = DateTime.Now;
 						}
 					}
@@ -650,20 +651,20 @@ namespace App.Licensing
 			internal void CheckLicense(object state)
 			{
 				if ((DateTime.Now - lastVerified).TotalSeconds > offlineGraceSeconds) {
-					if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().TyWCjwpNKb) {
-						HostRuntime.LicenseRuntimeHost.BumCksb8Hs().NWYC7Sh7VK = HostActions.ActionKind.Local;
+					if (LicenseService.ProcessMonitor.CdmsTgALBe().JvisCnwvr4) {
+						LicenseService.ProcessMonitor.CdmsTgALBe().wWQswZY1BT = LicenseStates.LicenseState.ApJpkBikVga2BOhodRgS;
 					} else {
-						if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().xVoZOpUN2p() == HostKinds.HostLocation.HDD) {
-							HostRuntime.LicenseRuntimeHost.BumCksb8Hs().X9YZ7KtjoA(HostActions.ActionKind.Local);
+						if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.HDD) {
+							LicenseService.ProcessMonitor.CdmsTgALBe().fim7wHIyJW(LicenseStates.LicenseState.ApJpkBikVga2BOhodRgS);
 						}
 
-						if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().xVoZOpUN2p() == HostKinds.HostLocation.ExternalAssembly) {
-							HostRuntime.LicenseRuntimeHost.BumCksb8Hs().djrZHI3Fah(HostActions.ActionKind.Local);
+						if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.ExternalAssembly) {
+							LicenseService.ProcessMonitor.CdmsTgALBe().B757KO2h7L(LicenseStates.LicenseState.ApJpkBikVga2BOhodRgS);
 						}
 					}
 
 					StopChecks();
-					HostRuntime.LicenseRuntimeHost.LEcCKXa6yx();
+					LicenseService.ProcessMonitor.RJ6skwdIum();
 					HandleLicenseFailure(licenseData);
 					return;
 				}
@@ -686,7 +687,7 @@ namespace App.Licensing
 						byte[] decrypted = new byte[0];
 						SymmetricAlgorithm algorithm = CryptoHelper.ayc();
 						algorithm.Mode = CipherMode.CBC;
-						ICryptoTransform decryptor = algorithm.CreateDecryptor(bal, bam);
+						ICryptoTransform decryptor = algorithm.CreateDecryptor(ActivationLicenseProvider.CipherKey, ActivationLicenseProvider.CipherIv);
 						MemoryStream output = new MemoryStream();
 						CryptoStream cryptoStream = new CryptoStream(output, decryptor, CryptoStreamMode.Write);
 						cryptoStream.Write(response, 0, response.Length);
@@ -695,7 +696,7 @@ namespace App.Licensing
 						output.Close();
 						cryptoStream.Close();
 
-						if (decrypted != null && decrypted.Length == 8 && bcw(decrypted, nonce, 0, 0, 8)) {
+						if (decrypted != null && decrypted.Length == 8 && ActivationLicenseProvider.BytesMatchAt(decrypted, nonce, 0, 0, 8)) {
 							lastVerified = DateTime.Now;
 						}
 					}

@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
+using Licensing;
 
 namespace App.Licensing
 {
@@ -121,7 +122,7 @@ namespace App.Licensing
             public LicenseClient(ulong licenseId, byte[] extraData, Guid installationId, int maxAgeSeconds, string endpointName, int clientMode, LicenseVerifier licenseData, IActivationService proxy, ChannelFactory<IActivationService> channelFactory)
             {
                 // Each client gets its own random ProxyUrl, which the failure path passes to
-                // qXCCLWgQlX.
+                // rkLsgwaBI5.
                 ProxyUrl = Guid.NewGuid().ToString();
                 this.licenseId = licenseId;
                 this.extraData = extraData;
@@ -323,7 +324,7 @@ namespace App.Licensing
                         Array.Copy(nonce, 0, request, 9, 8);
                         Array.Copy(installationId.ToByteArray(), 0, request, 17, 16);
                         Array.Copy(extraData, 0, request, 33, extraData.Length);
-                        byte[] response = proxy.EIGwTGOrLkVIf0FnPhJw9iR(request);
+                        byte[] response = proxy.Activate(request);
                         if (response != null && response.Length >= 8)
                         {
                             byte[] reply = response;
@@ -342,7 +343,7 @@ namespace App.Licensing
                                 // lastValidated advances only when both bcw checks on the payload
                                 // pass. A reply that is signed but fails either check leaves the
                                 // age clock running, as if no reply had come.
-                                if (bcw(nonce, payload, 0, 0, 8) && bcw(installationId.ToByteArray(), payload, 0, 8, 16))
+                                if (ActivationLicenseProvider.BytesMatchAt(nonce, payload, 0, 0, 8) && ActivationLicenseProvider.BytesMatchAt(installationId.ToByteArray(), payload, 0, 8, 16))
                                 {
                                     lastValidated = DateTime.Now;
                                 }
@@ -372,29 +373,29 @@ namespace App.Licensing
                 // The test is strictly greater, so exactly 3600 seconds still passes.
                 if ((DateTime.Now - lastValidated).TotalSeconds > (double)maxAgeSeconds)
                 {
-                    // When TyWCjwpNKb is set, ServerUnreachable is only recorded in NWYC7Sh7VK.
-                    // Otherwise it is passed to X9YZ7KtjoA or djrZHI3Fah according to the host
+                    // When JvisCnwvr4 is set, ServerUnreachable is only recorded in wWQswZY1BT.
+                    // Otherwise it is passed to fim7wHIyJW or B757KO2h7L according to the host
                     // location. Any other location gets neither call.
-                    if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().TyWCjwpNKb)
+                    if (LicenseService.ProcessMonitor.CdmsTgALBe().JvisCnwvr4)
                     {
-                        HostRuntime.LicenseRuntimeHost.BumCksb8Hs().NWYC7Sh7VK = HostActions.ActionKind.ServerUnreachable;
+                        LicenseService.ProcessMonitor.CdmsTgALBe().wWQswZY1BT = LicenseStates.LicenseState.ServerUnavailable;
                     }
                     else
                     {
-                        if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().xVoZOpUN2p() == HostKinds.HostLocation.HDD)
+                        if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.HDD)
                         {
-                            HostRuntime.LicenseRuntimeHost.BumCksb8Hs().X9YZ7KtjoA(HostActions.ActionKind.ServerUnreachable);
+                            LicenseService.ProcessMonitor.CdmsTgALBe().fim7wHIyJW(LicenseStates.LicenseState.ServerUnavailable);
                         }
-                        if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().xVoZOpUN2p() == HostKinds.HostLocation.ExternalAssembly)
+                        if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.ExternalAssembly)
                         {
-                            HostRuntime.LicenseRuntimeHost.BumCksb8Hs().djrZHI3Fah(HostActions.ActionKind.ServerUnreachable);
+                            LicenseService.ProcessMonitor.CdmsTgALBe().B757KO2h7L(LicenseStates.LicenseState.ServerUnavailable);
                         }
                     }
                     // Stopping the heartbeat timer first means the timer does not fire this
                     // failure path again for this client.
                     StopTimer();
-                    HostRuntime.LicenseRuntimeHost.qXCCLWgQlX(ProxyUrl);
-                    HostRuntime.LicenseRuntimeHost.LEcCKXa6yx();
+                    LicenseService.ProcessMonitor.rkLsgwaBI5(ProxyUrl);
+                    LicenseService.ProcessMonitor.RJ6skwdIum();
                     ApplyLicenseState(licenseData);
                 }
             }
@@ -463,21 +464,21 @@ namespace App.Licensing
                     {
                         if (options != null && options.AllowDebugger)
                         {
-                            HostRuntime.LicenseRuntimeHost.BumCksb8Hs().t4YZ5hYbBJ(HostActions.ActionKind.ExpiredDebug);
+                            LicenseService.ProcessMonitor.CdmsTgALBe().o547WM8dZv(LicenseStates.LicenseState.ExpiredWithSave);
                         }
                         else
                         {
-                            HostRuntime.LicenseRuntimeHost.BumCksb8Hs().t4YZ5hYbBJ(HostActions.ActionKind.Expired);
+                            LicenseService.ProcessMonitor.CdmsTgALBe().o547WM8dZv(LicenseStates.LicenseState.Expired);
                         }
-                        if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().xVoZOpUN2p() == HostKinds.HostLocation.HDD)
+                        if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.HDD)
                         {
-                            HostRuntime.LicenseRuntimeHost.BumCksb8Hs().X9YZ7KtjoA(HostRuntime.LicenseRuntimeHost.BumCksb8Hs().RwQZXyTEAL());
+                            LicenseService.ProcessMonitor.CdmsTgALBe().fim7wHIyJW(LicenseService.ProcessMonitor.CdmsTgALBe().Bc678QEiAx());
                         }
-                        if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().xVoZOpUN2p() == HostKinds.HostLocation.ExternalAssembly)
+                        if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.ExternalAssembly)
                         {
-                            HostRuntime.LicenseRuntimeHost.BumCksb8Hs().djrZHI3Fah(HostRuntime.LicenseRuntimeHost.BumCksb8Hs().RwQZXyTEAL());
+                            LicenseService.ProcessMonitor.CdmsTgALBe().B757KO2h7L(LicenseService.ProcessMonitor.CdmsTgALBe().Bc678QEiAx());
                         }
-                        // The message is shown only when AllowRemoteDisable is set. vMUCc5ussc
+                        // The message is shown only when AllowRemoteDisable is set. NotifyExit
                         // below runs on every failure regardless.
                         if (options.AllowRemoteDisable)
                         {
@@ -485,13 +486,13 @@ namespace App.Licensing
                             {
                                 // bbd decides whether a follow-up timer is armed, with due time
                                 // bbe and a 30000 ms period.
-                                if (bbd)
+                                if (ActivationLicenseProvider.UsesTimer)
                                 {
-                                    RestartTimerHandler.RestartTimer = new Timer(new RestartTimerHandler().OnRestartTimer, null, bbe, 30000);
+                                    RestartTimerHandler.RestartTimer = new Timer(new RestartTimerHandler().OnRestartTimer, null, ActivationLicenseProvider.TimerDueTime, 30000);
                                 }
                                 try
                                 {
-                                    bdu(Process.GetCurrentProcess().MainWindowHandle, false);
+                                    ActivationLicenseProvider.EnableWindow(Process.GetCurrentProcess().MainWindowHandle, false);
                                 }
                                 catch
                                 {
@@ -500,12 +501,12 @@ namespace App.Licensing
                             string message = options.ErrorMessage;
                             ShowMessage(message);
                         }
-                        HostRuntime.LicenseRuntimeHost.vMUCc5ussc();
+                        LicenseService.ProcessMonitor.NotifyExit();
                         if (options.NotifyOnFailure)
                         {
                             try
                             {
-                                bdx(bdy(), 1);
+                                ActivationLicenseProvider.TerminateProcess(ActivationLicenseProvider.GetCurrentProcess(), 1);
                             }
                             catch
                             {
@@ -525,10 +526,10 @@ namespace App.Licensing
             {
                 // The timer is disposed on its first callback, so it runs once despite its period.
                 RestartTimer.Dispose();
-                HostRuntime.LicenseRuntimeHost.vMUCc5ussc();
+                LicenseService.ProcessMonitor.NotifyExit();
                 try
                 {
-                    bdx(bdy(), 1);
+                    ActivationLicenseProvider.TerminateProcess(ActivationLicenseProvider.GetCurrentProcess(), 1);
                 }
                 catch
                 {
@@ -571,9 +572,9 @@ namespace App.Licensing
                 object sync = default(object);
                 try
                 {
-                    // azy serialises the checks that read and persist state through bdp, so two
+                    // ActivationLicenseProvider.awh serialises the checks that read and persist state through bdp, so two
                     // timer callbacks never update IssuedAt or GraceDays at once.
-                    Monitor.Enter(sync = azy, ref lockTaken);
+                    Monitor.Enter(sync = ActivationLicenseProvider.awh, ref lockTaken);
                     // IssuedAt only ever moves forward. If the clock is set back, the stored later
                     // value is kept and compared, so turning the clock back does not undo elapsed
                     // time.
@@ -596,19 +597,19 @@ namespace App.Licensing
                             {
                                 if (options != null && options.AllowDebugger)
                                 {
-                                    HostRuntime.LicenseRuntimeHost.BumCksb8Hs().t4YZ5hYbBJ(HostActions.ActionKind.ExpiredDebug);
+                                    LicenseService.ProcessMonitor.CdmsTgALBe().o547WM8dZv(LicenseStates.LicenseState.ExpiredWithSave);
                                 }
                                 else
                                 {
-                                    HostRuntime.LicenseRuntimeHost.BumCksb8Hs().t4YZ5hYbBJ(HostActions.ActionKind.Expired);
+                                    LicenseService.ProcessMonitor.CdmsTgALBe().o547WM8dZv(LicenseStates.LicenseState.Expired);
                                 }
-                                if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().xVoZOpUN2p() == HostKinds.HostLocation.HDD)
+                                if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.HDD)
                                 {
-                                    HostRuntime.LicenseRuntimeHost.BumCksb8Hs().X9YZ7KtjoA(HostRuntime.LicenseRuntimeHost.BumCksb8Hs().RwQZXyTEAL());
+                                    LicenseService.ProcessMonitor.CdmsTgALBe().fim7wHIyJW(LicenseService.ProcessMonitor.CdmsTgALBe().Bc678QEiAx());
                                 }
-                                if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().xVoZOpUN2p() == HostKinds.HostLocation.ExternalAssembly)
+                                if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.ExternalAssembly)
                                 {
-                                    HostRuntime.LicenseRuntimeHost.BumCksb8Hs().djrZHI3Fah(HostRuntime.LicenseRuntimeHost.BumCksb8Hs().RwQZXyTEAL());
+                                    LicenseService.ProcessMonitor.CdmsTgALBe().B757KO2h7L(LicenseService.ProcessMonitor.CdmsTgALBe().Bc678QEiAx());
                                 }
                                 CheckTimer.Dispose();
                                 if (options.AllowRemote)
@@ -620,13 +621,13 @@ namespace App.Licensing
                                     message = message.Replace(LicenseFieldNames.SaltKey, DateTime.Now.ToString());
                                     if (options.NotifyOnFailure)
                                     {
-                                        if (bbd)
+                                        if (ActivationLicenseProvider.UsesTimer)
                                         {
-                                            RestartTimerHandler.RestartTimer = new Timer(new RestartTimerHandler().OnRestartTimer, null, bbe, 30000);
+                                            RestartTimerHandler.RestartTimer = new Timer(new RestartTimerHandler().OnRestartTimer, null, ActivationLicenseProvider.TimerDueTime, 30000);
                                         }
                                         try
                                         {
-                                            bdu(Process.GetCurrentProcess().MainWindowHandle, false);
+                                            ActivationLicenseProvider.EnableWindow(Process.GetCurrentProcess().MainWindowHandle, false);
                                         }
                                         catch
                                         {
@@ -634,17 +635,17 @@ namespace App.Licensing
                                     }
                                     ShowMessage(message);
                                 }
-                                HostRuntime.LicenseRuntimeHost.vMUCc5ussc();
+                                LicenseService.ProcessMonitor.NotifyExit();
                                 if (options.NotifyOnFailure)
                                 {
                                     try
                                     {
-                                        bdx(bdy(), 1);
+                                        ActivationLicenseProvider.TerminateProcess(ActivationLicenseProvider.GetCurrentProcess(), 1);
                                     }
                                     catch
                                     {
                                     }
-                                    // Returning here still runs the finally block, so the azy lock
+                                    // Returning here still runs the finally block, so the ActivationLicenseProvider.awh lock
                                     // is released.
                                     return;
                                 }
@@ -703,7 +704,7 @@ namespace App.Licensing
                 object sync = default(object);
                 try
                 {
-                    Monitor.Enter(sync = azy, ref lockTaken);
+                    Monitor.Enter(sync = ActivationLicenseProvider.awh, ref lockTaken);
                     previousDays = state.GraceDays;
                     // This is true whenever at least one whole day separates now from LastCheckAt,
                     // in either direction. Under 24 hours nothing is updated or persisted.
@@ -720,7 +721,7 @@ namespace App.Licensing
                             state.GraceDays += Math.Abs(DateTime.Now.Subtract(state.LastCheckAt).Days);
                         }
                         now = (state.LastCheckAt = DateTime.Now);
-                        HostRuntime.LicenseRuntimeHost.BumCksb8Hs().R8YZBloiSa(state.GraceDays);
+                        LicenseService.ProcessMonitor.CdmsTgALBe().yUQ71hUIqy(state.GraceDays);
                         bdp(ref state, stateType, true, null);
                     }
                     // The used-day count is compared against options.CacheMinutes as the allowed
@@ -738,19 +739,19 @@ namespace App.Licensing
                             {
                                 if (options != null && options.AllowDebugger)
                                 {
-                                    HostRuntime.LicenseRuntimeHost.BumCksb8Hs().t4YZ5hYbBJ(HostActions.ActionKind.ExpiredDebug);
+                                    LicenseService.ProcessMonitor.CdmsTgALBe().o547WM8dZv(LicenseStates.LicenseState.ExpiredWithSave);
                                 }
                                 else
                                 {
-                                    HostRuntime.LicenseRuntimeHost.BumCksb8Hs().t4YZ5hYbBJ(HostActions.ActionKind.Expired);
+                                    LicenseService.ProcessMonitor.CdmsTgALBe().o547WM8dZv(LicenseStates.LicenseState.Expired);
                                 }
-                                if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().xVoZOpUN2p() == HostKinds.HostLocation.HDD)
+                                if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.HDD)
                                 {
-                                    HostRuntime.LicenseRuntimeHost.BumCksb8Hs().X9YZ7KtjoA(HostRuntime.LicenseRuntimeHost.BumCksb8Hs().RwQZXyTEAL());
+                                    LicenseService.ProcessMonitor.CdmsTgALBe().fim7wHIyJW(LicenseService.ProcessMonitor.CdmsTgALBe().Bc678QEiAx());
                                 }
-                                if (HostRuntime.LicenseRuntimeHost.BumCksb8Hs().xVoZOpUN2p() == HostKinds.HostLocation.ExternalAssembly)
+                                if (LicenseService.ProcessMonitor.CdmsTgALBe().q0P7lA2b1t() == LicenseLocation.LicenseSource.ExternalAssembly)
                                 {
-                                    HostRuntime.LicenseRuntimeHost.BumCksb8Hs().djrZHI3Fah(HostRuntime.LicenseRuntimeHost.BumCksb8Hs().RwQZXyTEAL());
+                                    LicenseService.ProcessMonitor.CdmsTgALBe().B757KO2h7L(LicenseService.ProcessMonitor.CdmsTgALBe().Bc678QEiAx());
                                 }
                                 UsageTimer.Dispose();
                                 if (options.AllowMultiSeat)
@@ -771,13 +772,13 @@ namespace App.Licensing
                                     message = message.Replace(LicenseFieldNames.SeparatorKey, remaining.ToString());
                                     if (options.NotifyOnFailure)
                                     {
-                                        if (bbd)
+                                        if (ActivationLicenseProvider.UsesTimer)
                                         {
-                                            RestartTimerHandler.RestartTimer = new Timer(new RestartTimerHandler().OnRestartTimer, null, bbe, 30000);
+                                            RestartTimerHandler.RestartTimer = new Timer(new RestartTimerHandler().OnRestartTimer, null, ActivationLicenseProvider.TimerDueTime, 30000);
                                         }
                                         try
                                         {
-                                            bdu(Process.GetCurrentProcess().MainWindowHandle, false);
+                                            ActivationLicenseProvider.EnableWindow(Process.GetCurrentProcess().MainWindowHandle, false);
                                         }
                                         catch
                                         {
@@ -785,12 +786,12 @@ namespace App.Licensing
                                     }
                                     ShowMessage(message);
                                 }
-                                HostRuntime.LicenseRuntimeHost.vMUCc5ussc();
+                                LicenseService.ProcessMonitor.NotifyExit();
                                 if (options.NotifyOnFailure)
                                 {
                                     try
                                     {
-                                        bdx(bdy(), 1);
+                                        ActivationLicenseProvider.TerminateProcess(ActivationLicenseProvider.GetCurrentProcess(), 1);
                                     }
                                     catch
                                     {

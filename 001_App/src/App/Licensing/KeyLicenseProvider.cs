@@ -2,8 +2,10 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
+using System.Security.Cryptography;
 using System.Text;
 using bx;
+using Licensing;
 
 namespace App.Licensing;
 
@@ -67,6 +69,7 @@ internal partial class KeyLicenseProvider : LicenseProvider
 
 	internal static void ShowMessage(string message)
 	{
+		ActivationLicenseProvider.ShowMessage(message);
 	}
 
 	internal static void LogMessage(string message)
@@ -93,7 +96,7 @@ internal partial class KeyLicenseProvider : LicenseProvider
 						StringBuilder stringBuilder = new StringBuilder(260);
 						// IntPtr.Zero asks for the file of the process executable. The
 						// 260-character buffer matches the classic MAX_PATH limit.
-						GetModuleFileName(IntPtr.Zero, stringBuilder, stringBuilder.Capacity);
+						ActivationLicenseProvider.GetModuleFileName(IntPtr.Zero, stringBuilder, stringBuilder.Capacity);
 						cachedAssemblyPath = Path.GetFullPath(stringBuilder.ToString());
 					}
 					catch
@@ -522,5 +525,85 @@ internal partial class KeyLicenseProvider : LicenseProvider
 			result = text;
 		}
 		return result;
+	}
+
+	/// <summary>
+	/// The twin of ActivationLicenseProvider, which holds the licence check.
+	/// </summary>
+	public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
+	{
+		return new ActivationLicenseProvider().GetLicense(context, type, instance, allowExceptions);
+	}
+
+	/// <summary>
+	/// Writes a record of this half's type to the same stores as RegisterLicense.
+	/// </summary>
+	internal static void bdp(ref LicenseData2 state, Type type, bool isProExt, string name)
+	{
+		ActivationLicenseProvider.StoreRecord(state.EncryptLicenseData(ActivationLicenseProvider.CipherKey, ActivationLicenseProvider.CipherIv), type, isProExt, name);
+	}
+
+	internal delegate void h0r6sE1kIifAkJaIpB(object sender, ActivateCompletedEventArgs e);
+
+	/// <summary>
+	/// An RSA public key that checks licence signatures. The first two parts are the modulus and
+	/// the exponent; the other six are the private parts, which a check does not need.
+	/// </summary>
+	internal class LicenseData
+	{
+		private readonly int keySize;
+
+		internal LicenseBlob F6fs2bPERM;
+		internal LicenseBlob Wp7sl3yHt9;
+		internal LicenseBlob T4Cs6C5mSJ;
+		internal LicenseBlob n4lsXkSEOQ;
+		internal LicenseBlob JWLs5VVWiW;
+		internal LicenseBlob twusG5nDwU;
+		internal LicenseBlob bqfsTBp2oW;
+		internal LicenseBlob LIvsHFMDMb;
+
+		internal LicenseData(int keySize)
+		{
+			this.keySize = keySize;
+		}
+
+		internal void FromXmlString(string xml)
+		{
+			using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(keySize))
+			{
+				rsa.FromXmlString(xml);
+				RSAParameters key = rsa.ExportParameters(false);
+				F6fs2bPERM = new LicenseBlob(key.Modulus);
+				Wp7sl3yHt9 = new LicenseBlob(key.Exponent);
+			}
+		}
+
+		/// <summary>
+		/// True when signature is the key's RSA signature of the MD5 hash of data.
+		/// </summary>
+		internal bool X5ss0qD6ra(byte[] data, byte[] signature)
+		{
+			using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(keySize))
+			{
+				RSAParameters key = new RSAParameters();
+				key.Modulus = F6fs2bPERM.Bytes;
+				key.Exponent = Wp7sl3yHt9.Bytes;
+				rsa.ImportParameters(key);
+				return rsa.VerifyData(data, "MD5", signature);
+			}
+		}
+	}
+
+	/// <summary>
+	/// One part of an RSA key, as big-endian bytes.
+	/// </summary>
+	internal class LicenseBlob
+	{
+		internal readonly byte[] Bytes;
+
+		internal LicenseBlob(byte[] bytes)
+		{
+			Bytes = bytes;
+		}
 	}
 }

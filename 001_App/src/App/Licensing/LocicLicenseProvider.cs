@@ -28,7 +28,7 @@ namespace App.Licensing
                         // against whatever CachedLicense holds.
                         if (CachedLicense == null)
                         {
-                            BinaryReader binaryReader = new BinaryReader(Type.GetTypeFromHandle(Metadata.ModuleResolver.GetTypeHandle(33554599)).Assembly.GetManifestResourceStream(bx.CryptoHelper.ayf(6606)));
+                            BinaryReader binaryReader = new BinaryReader(Type.GetTypeFromHandle(at.TypeHandleResolver.e53w34m968awCm9P85taUZe(33554599)).Assembly.GetManifestResourceStream(bx.CryptoHelper.ayf(6606)));
                             binaryReader.BaseStream.Position = 0L;
                             byte[] buf = binaryReader.ReadBytes((int)binaryReader.BaseStream.Length);
                             // Placeholder key (32 bytes).
@@ -56,18 +56,18 @@ namespace App.Licensing
                             // num is the read cursor that blb advances through array3, so the
                             // reads must stay in this order.
                             int num = 0;
-                            CachedLicense.F6fs2bPERM = new KeyLicenseProvider.LicenseBlob(blb(ref num, array3));
-                            CachedLicense.Wp7sl3yHt9 = new KeyLicenseProvider.LicenseBlob(blb(ref num, array3));
+                            CachedLicense.F6fs2bPERM = new KeyLicenseProvider.LicenseBlob(ReadPrefixedBytes(ref num, array3));
+                            CachedLicense.Wp7sl3yHt9 = new KeyLicenseProvider.LicenseBlob(ReadPrefixedBytes(ref num, array3));
                             // The six further blobs are read only when at least two bytes remain
                             // after the first two.
                             if (num < array3.Length - 1)
                             {
-                                CachedLicense.T4Cs6C5mSJ = new KeyLicenseProvider.LicenseBlob(blb(ref num, array3));
-                                CachedLicense.n4lsXkSEOQ = new KeyLicenseProvider.LicenseBlob(blb(ref num, array3));
-                                CachedLicense.JWLs5VVWiW = new KeyLicenseProvider.LicenseBlob(blb(ref num, array3));
-                                CachedLicense.twusG5nDwU = new KeyLicenseProvider.LicenseBlob(blb(ref num, array3));
-                                CachedLicense.bqfsTBp2oW = new KeyLicenseProvider.LicenseBlob(blb(ref num, array3));
-                                CachedLicense.LIvsHFMDMb = new KeyLicenseProvider.LicenseBlob(blb(ref num, array3));
+                                CachedLicense.T4Cs6C5mSJ = new KeyLicenseProvider.LicenseBlob(ReadPrefixedBytes(ref num, array3));
+                                CachedLicense.n4lsXkSEOQ = new KeyLicenseProvider.LicenseBlob(ReadPrefixedBytes(ref num, array3));
+                                CachedLicense.JWLs5VVWiW = new KeyLicenseProvider.LicenseBlob(ReadPrefixedBytes(ref num, array3));
+                                CachedLicense.twusG5nDwU = new KeyLicenseProvider.LicenseBlob(ReadPrefixedBytes(ref num, array3));
+                                CachedLicense.bqfsTBp2oW = new KeyLicenseProvider.LicenseBlob(ReadPrefixedBytes(ref num, array3));
+                                CachedLicense.LIvsHFMDMb = new KeyLicenseProvider.LicenseBlob(ReadPrefixedBytes(ref num, array3));
                             }
                         }
                     }

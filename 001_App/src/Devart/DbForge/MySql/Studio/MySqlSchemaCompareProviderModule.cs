@@ -1,4 +1,7 @@
+using System.ComponentModel;
 using System.Runtime.InteropServices;
+using App.Licensing;
+using CommandBars;
 using Devart.Shell;
 
 namespace Devart.DbForge.MySql.Studio
@@ -8,6 +11,7 @@ namespace Devart.DbForge.MySql.Studio
   /// </summary>
   [Module("B593D99D-094E-4BFE-BE32-A52744872D82", true, Feature = "Provider")]
   [Guid("B593D99D-094E-4BFE-BE32-A52744872D82")]
+  [LicenseProvider(typeof(KeyLicenseProvider))]
   public sealed class MySqlSchemaCompareProviderModule : MySqlProviderModule
   {
     ///<summary>
@@ -15,6 +19,8 @@ namespace Devart.DbForge.MySql.Studio
     ///</summary>
     public MySqlSchemaCompareProviderModule()
     {
+      LicenseManager.Validate(typeof(MySqlSchemaCompareProviderModule), this);
+      CommandBarSetup.RegisterCommands();
     }
   }
 
