@@ -64,10 +64,18 @@ namespace LicenseServers
           return;
         }
         XmlDocument request = new XmlDocument();
-        request.Load(context.Request.InputStream);
         XmlNamespaceManager names = new XmlNamespaceManager(request.NameTable);
         names.AddNamespace("t", Namespace);
-        bool isActivate = request.SelectSingleNode("//t:Activate/t:license", names) != null;
+        bool isActivate;
+        try
+        {
+          request.Load(context.Request.InputStream);
+          isActivate = request.SelectSingleNode("//t:Activate/t:license", names) != null;
+        }
+        catch (XmlException)
+        {
+          isActivate = false;
+        }
         string body = isActivate
           ? "<ActivateResponse xmlns=\"" + Namespace + "\"><ActivateResult>" + Convert.ToBase64String(Refusal) + "</ActivateResult></ActivateResponse>"
           : "<soap:Fault><faultcode>soap:Client</faultcode><faultstring>Unknown operation.</faultstring></soap:Fault>";

@@ -572,7 +572,7 @@ namespace App.Licensing
                 object sync = default(object);
                 try
                 {
-                    // ActivationLicenseProvider.awh serialises the checks that read and persist state through bdp, so two
+                    // The awh lock serialises the checks that read and persist state through bdp, so two
                     // timer callbacks never update IssuedAt or GraceDays at once.
                     Monitor.Enter(sync = ActivationLicenseProvider.awh, ref lockTaken);
                     // IssuedAt only ever moves forward. If the clock is set back, the stored later
@@ -645,7 +645,7 @@ namespace App.Licensing
                                     catch
                                     {
                                     }
-                                    // Returning here still runs the finally block, so the ActivationLicenseProvider.awh lock
+                                    // Returning here still runs the finally block, so the awh lock
                                     // is released.
                                     return;
                                 }
