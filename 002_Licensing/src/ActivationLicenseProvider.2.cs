@@ -470,7 +470,7 @@ namespace Licensing
     }
 
     /// <summary>
-    /// Uses the same layout as BuildKeyFirst, but group 3 comes from bbl and group 5 from
+    /// Uses the same layout as BuildKeyFirst, but group 3 comes from GetMacAddress and group 5 from
     /// ReadHardwareId.
     /// </summary>
     internal static string BuildKeyThird(bool segment2, bool segment3, bool segment4, bool segment5, bool segment1, bool segment6, bool useCache)

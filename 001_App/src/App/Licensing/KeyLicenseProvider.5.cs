@@ -340,7 +340,7 @@ namespace App.Licensing
                                 // 32 bytes.
                                 byte[] payload = reader.ReadBytes((int)(stream.Length - 4L - (long)signature.Length));
                                 reader.Close();
-                                // lastValidated advances only when both bcw checks on the payload
+                                // lastValidated advances only when both BytesMatchAt checks on the payload
                                 // pass. A reply that is signed but fails either check leaves the
                                 // age clock running, as if no reply had come.
                                 if (ActivationLicenseProvider.BytesMatchAt(nonce, payload, 0, 0, 8) && ActivationLicenseProvider.BytesMatchAt(installationId.ToByteArray(), payload, 0, 8, 16))
@@ -373,7 +373,7 @@ namespace App.Licensing
                 // The test is strictly greater, so exactly 3600 seconds still passes.
                 if ((DateTime.Now - lastValidated).TotalSeconds > (double)maxAgeSeconds)
                 {
-                    // When JvisCnwvr4 is set, ServerUnreachable is only recorded in wWQswZY1BT.
+                    // When JvisCnwvr4 is set, ServerUnavailable is only recorded in wWQswZY1BT.
                     // Otherwise it is passed to fim7wHIyJW or B757KO2h7L according to the host
                     // location. Any other location gets neither call.
                     if (LicenseService.ProcessMonitor.CdmsTgALBe().JvisCnwvr4)
@@ -484,8 +484,8 @@ namespace App.Licensing
                         {
                             if (options.NotifyOnFailure)
                             {
-                                // bbd decides whether a follow-up timer is armed, with due time
-                                // bbe and a 30000 ms period.
+                                // UsesTimer decides whether a follow-up timer is armed, with due time
+                                // TimerDueTime and a 30000 ms period.
                                 if (ActivationLicenseProvider.UsesTimer)
                                 {
                                     RestartTimerHandler.RestartTimer = new Timer(new RestartTimerHandler().OnRestartTimer, null, ActivationLicenseProvider.TimerDueTime, 30000);

@@ -53,7 +53,7 @@ namespace App.Licensing
                             // below throws, a partly filled object stays cached and is never
                             // rebuilt.
                             CachedLicense = new KeyLicenseProvider.LicenseData(1024);
-                            // num is the read cursor that blb advances through array3, so the
+                            // num is the read cursor that ReadPrefixedBytes advances through array3, so the
                             // reads must stay in this order.
                             int num = 0;
                             CachedLicense.F6fs2bPERM = new KeyLicenseProvider.LicenseBlob(ReadPrefixedBytes(ref num, array3));
