@@ -15,14 +15,14 @@ namespace Activation
     /// Each call creates a fresh command object for the given product, so no command state is kept
     /// between calls.
     /// </summary>
-    public void Activate(IProductInfo c)
+    public void Activate(IProductInfo product)
     {
-      new ActivateCommand().Execute(c);
+      new ActivateCommand().Execute(product);
     }
 
-    public void Deactivate(IProductInfo c)
+    public void Deactivate(IProductInfo product)
     {
-      new DeactivateCommand().Execute(c);
+      new DeactivateCommand().Execute(product);
     }
   }
 

@@ -16,15 +16,15 @@ namespace CommandBars
     {
       // The same ExecuteScript command is placed on both the database menu and the standard
       // toolbar, so it appears in two places.
-      ICommandBarService c = ServiceManager.CommandBars;
-      c.AddBarControl(CommandBarControlType.Menu, "ExecuteScript", "ScriptExecution", "CRDatabaseMenu", 3020);
+      ICommandBarService commandBars = ServiceManager.CommandBars;
+      commandBars.AddBarControl(CommandBarControlType.Menu, "ExecuteScript", "ScriptExecution", "CRDatabaseMenu", 3020);
       // On the toolbar it starts a new group, which separates it from the buttons before it.
-      c.AddBarControl(CommandBarControlType.Menu, "ExecuteScript", "ScriptExecution", "ToolbarStandard", 600, -1, CommandBarItemFlags.BeginsAGroup);
+      commandBars.AddBarControl(CommandBarControlType.Menu, "ExecuteScript", "ScriptExecution", "ToolbarStandard", 600, -1, CommandBarItemFlags.BeginsAGroup);
       if (ServiceManager.Features.IsAvailable("ComparerScriptsFolder"))
       {
         // The scripts-folder command is added only when that feature is available in the current
         // edition.
-        c.AddBarControl(CommandBarControlType.Menu, "CreateScriptsFolderMenu", "Database", "TasksMenu", 730);
+        commandBars.AddBarControl(CommandBarControlType.Menu, "CreateScriptsFolderMenu", "Database", "TasksMenu", 730);
       }
     }
   }

@@ -15,30 +15,30 @@ namespace StartPage
     /// <summary>
     /// The window owns this model and disposes it only when disposing managed resources.
     /// </summary>
-    private readonly MiniToolStartPageModel ll;
+    private readonly MiniToolStartPageModel model;
 
     public StartPageToolWindow()
     {
-      ll = new MiniToolStartPageModel(lm(), ln());
-      Controls.Add(ll.CreateView());
+      model = new MiniToolStartPageModel(CreateNewComparisonLink(), CreateOpenComparisonLink());
+      Controls.Add(model.CreateView());
     }
 
-    protected override void Dispose(bool c)
+    protected override void Dispose(bool disposing)
     {
-      if (c)
+      if (disposing)
       {
-        ll.Dispose();
+        model.Dispose();
       }
-      base.Dispose(c);
+      base.Dispose(disposing);
     }
 
-    private static CommandLinkModel lm()
+    private static CommandLinkModel CreateNewComparisonLink()
     {
       // This link starts a new schema comparison through the MySqlDatabaseCompare command group.
       return new CommandLinkModel("liSchemaCompare", CompareSR.SchemaComparisonNewCmdText, StudioSR.StartPage_SchemaCompareDescription, CommandLinkModel.CreateImage(0x726), "MySqlDatabaseCompare", "SchemaComparison");
     }
 
-    private static CommandLinkModel ln()
+    private static CommandLinkModel CreateOpenComparisonLink()
     {
       // This link opens an existing schema comparison through the same command group.
       return new CommandLinkModel("liOpen", StudioSR.StartPage_OpenSchemaCompareName, StudioSR.StartPage_OpenSchemaCompareDescription, CommandLinkModel.CreateImage(0), "MySqlDatabaseCompare", "OpenSchemaComparison");
